@@ -1,0 +1,9 @@
+namespace LANNOTRA
+{
+    /// <summary>
+    /// settings of an auto-configured module; the control only holds one
+    /// </summary>
+    public struct AutoConfigStruct
+    {
+    }
+}
