@@ -222,15 +222,18 @@ namespace LANNOTRA
                         this.txtPreset0,
                         this.txtPreset1
                     };
-                    cd = new CmdDebug("Set Preset Value " + i);
-                    e1 = CFProtocol.SetPresetCounterValue_CF(gIO, ref cd, i, (UInt32)Convert.ToUInt32(txtMaxVal[i].Text));
-
                     TextBox[] txtMin = new TextBox[2]{
                         this.txtMax0,
                         this.txtMax1
                     };
+                    UInt32 preset, max;
+                    if (!UInt32.TryParse(txtMaxVal[i].Text, out preset) || !UInt32.TryParse(txtMin[i].Text, out max))
+                        return;
+                    cd = new CmdDebug("Set Preset Value " + i);
+                    e1 = CFProtocol.SetPresetCounterValue_CF(gIO, ref cd, i, preset);
+
                     cd = new CmdDebug("Set Max Value " + i);
-                    e1 = CFProtocol.SetMaxCounter_CF(gIO, ref cd, i, (UInt32)Convert.ToUInt32(txtMin[i].Text));
+                    e1 = CFProtocol.SetMaxCounter_CF(gIO, ref cd, i, max);
                 }
             }
         } // SetCntConfig
@@ -472,16 +475,32 @@ namespace LANNOTRA
         private void btnFilter_Click(object sender, EventArgs e)
         {
             Int16 Err = 0;
+            float hiVolt, loVolt;
+            uint loWidth = 0, hiWidth = 0;
+            try
+            {
+                hiVolt = Utility.Str2Float(this.txtLevelV1.Text);
+                loVolt = Utility.Str2Float(this.txtLevelV0.Text);
+                if (gIO.TT != 0x51)
+                {
+                    loWidth = (uint)Convert.ToUInt32(this.txtWidth0.Text);
+                    hiWidth = (uint)Convert.ToUInt32(this.txtWidth1.Text);
+                }
+            }
+            catch (Exception)
+            {
+                return;
+            }
             CmdDebug debug = new CmdDebug("Set High Level Voltage ");
-            Err = CFProtocol.SetTriggerLevelVolt_CF(this.gIO, ref debug, (byte)1, (Utility.Str2Float(this.txtLevelV1.Text)));
+            Err = CFProtocol.SetTriggerLevelVolt_CF(this.gIO, ref debug, (byte)1, hiVolt);
             debug = new CmdDebug("Set Low Level Voltage ");
-            Err = CFProtocol.SetTriggerLevelVolt_CF(this.gIO, ref debug, 0, (Utility.Str2Float(this.txtLevelV0.Text)));
+            Err = CFProtocol.SetTriggerLevelVolt_CF(this.gIO, ref debug, 0, loVolt);
             if (gIO.TT != 0x51)
             {
                 debug = new CmdDebug("Set Low Level Minimum Signal Width");
-                Err = CFProtocol.SetMinSignalWidth_CF(this.gIO, ref debug, 0, (uint)Convert.ToUInt32(this.txtWidth0.Text));
+                Err = CFProtocol.SetMinSignalWidth_CF(this.gIO, ref debug, 0, loWidth);
                 debug = new CmdDebug("Set High Level Minimum Signal Width");
-                Err = CFProtocol.SetMinSignalWidth_CF(this.gIO, ref debug, 1, (uint)Convert.ToUInt32(this.txtWidth1.Text));
+                Err = CFProtocol.SetMinSignalWidth_CF(this.gIO, ref debug, 1, hiWidth);
             }
             GetFilterSettings();
         }
@@ -499,13 +518,13 @@ namespace LANNOTRA
             CmdDebug deb = new CmdDebug("Get Low Level Voltage ");
             e = CFProtocol.GetTriggerLevelVolt_CF(this.gIO, ref deb, (byte)0, ref LoVolt);
             this.txtLevelV0.Text = String.Format("{0}", Utility.Float2Str(LoVolt, 1, 1));
-            tkVoltage0.Value = (int)(LoVolt * 10);
+            tkVoltage0.Value = Math.Max(tkVoltage0.Minimum, Math.Min(tkVoltage0.Maximum, (int)(LoVolt * 10)));
 
             //get high level voltage
             deb = new CmdDebug("Get High Level Voltage ");
             e = CFProtocol.GetTriggerLevelVolt_CF(this.gIO, ref deb, (byte)1, ref hiVolt);
             this.txtLevelV1.Text = String.Format("{0}", Utility.Float2Str(hiVolt, 1, 1));
-            tkVoltage1.Value = (int)(hiVolt * 10);
+            tkVoltage1.Value = Math.Max(tkVoltage1.Minimum, Math.Min(tkVoltage1.Maximum, (int)(hiVolt * 10)));
 
             if (gIO.TT != 0x51)
             {
@@ -513,13 +532,13 @@ namespace LANNOTRA
                 deb = new CmdDebug("Get Low Level Minimum Signal Width");
                 e = CFProtocol.GetMinSignalWidth_CF(this.gIO, ref deb, 0, ref LoWidth);
                 this.txtWidth0.Text = String.Format("{0}", LoWidth);
-                tkWidth0.Value = (int)LoWidth;
+                tkWidth0.Value = Math.Max(tkWidth0.Minimum, Math.Min(tkWidth0.Maximum, (int)LoWidth));
 
                 //get high level min signal width
                 deb = new CmdDebug("Get High Level Minimum Signal Width");
                 e = CFProtocol.GetMinSignalWidth_CF(this.gIO, ref deb, 1, ref hiWidth);
                 this.txtWidth1.Text = String.Format("{0}", hiWidth);
-                tkWidth1.Value = (int)hiWidth;
+                tkWidth1.Value = Math.Max(tkWidth1.Minimum, Math.Min(tkWidth1.Maximum, (int)hiWidth));
             }
         }
 

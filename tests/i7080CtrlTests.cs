@@ -86,6 +86,12 @@ namespace LANNOTRA.Tests
             Assert.Equal("3.1", Find<TextBox>("txtLevelV1").Text);
             Assert.Equal(20, Find<TrackBar>("tkWidth0").Value);
             Assert.Equal("300", Find<TextBox>("txtWidth1").Text);
+
+            this.module.level = new uint[] { 7, 60 };
+            this.module.width = new uint[] { 0, 300 };
+            Ctrl.LoadCntConfig();
+            Assert.Equal(50, Find<TrackBar>("tkVoltage1").Value);
+            Assert.Equal(2, Find<TrackBar>("tkWidth0").Value);
         }
 
         [Fact]
@@ -138,6 +144,11 @@ namespace LANNOTRA.Tests
             Assert.Equal(100u, this.module.channels[1].preset);
             Assert.Equal(5000u, this.module.channels[1].max);
             Assert.Equal(0xFFFFFFFF, this.module.channels[0].max);
+
+            Find<TextBox>("txtPreset1").Text = "200";
+            Find<TextBox>("txtMax1").Text = "-1";
+            Find<Button>("btnSetCF1").PerformClick();
+            Assert.Equal(100u, this.module.channels[1].preset);
         }
 
         [Fact]
@@ -192,6 +203,11 @@ namespace LANNOTRA.Tests
             Find<Button>("btnFilter").PerformClick();
             Assert.Equal(35u, this.module.level[1]);
             Assert.Equal("3.5", Find<TextBox>("txtLevelV1").Text);
+
+            Find<TextBox>("txtLevelV1").Text = "4.0";
+            Find<TextBox>("txtWidth1").Text = "";
+            Find<Button>("btnFilter").PerformClick();
+            Assert.Equal(35u, this.module.level[1]);
         }
 
         [Fact]
