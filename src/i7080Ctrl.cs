@@ -218,16 +218,16 @@ namespace LANNOTRA
             {
                 if (gIO.TT != 0x51)
                 {
-                    TextBox[] txtMaxVal = new TextBox[2]{
+                    TextBox[] txtPreset = new TextBox[2]{
                         this.txtPreset0,
                         this.txtPreset1
                     };
-                    TextBox[] txtMin = new TextBox[2]{
+                    TextBox[] txtMax = new TextBox[2]{
                         this.txtMax0,
                         this.txtMax1
                     };
                     UInt32 preset, max;
-                    if (!UInt32.TryParse(txtMaxVal[i].Text, out preset) || !UInt32.TryParse(txtMin[i].Text, out max))
+                    if (!UInt32.TryParse(txtPreset[i].Text, out preset) || !UInt32.TryParse(txtMax[i].Text, out max))
                         return;
                     cd = new CmdDebug("Set Preset Value " + i);
                     e1 = CFProtocol.SetPresetCounterValue_CF(gIO, ref cd, i, preset);
@@ -301,13 +301,13 @@ namespace LANNOTRA
         {
             short e = 0;
             CmdDebug deb = new CmdDebug("Get Input Signal " + chIndex);
-            TextBox[] txtMaxVal;
+            TextBox[] txtPreset;
             UInt32 val;
-            TextBox[] txtMin;
-            UInt32 minVal;
+            TextBox[] txtMax;
+            UInt32 maxVal;
             if (gIO.TT != 0x51)
             {
-                txtMaxVal = new TextBox[2]{
+                txtPreset = new TextBox[2]{
                     this.txtPreset0,
                     this.txtPreset1
                 };
@@ -315,16 +315,16 @@ namespace LANNOTRA
                 deb = new CmdDebug("Get Preset Value " + chIndex);
                 e = CFProtocol.GetPresetCounterValue_CF(gIO, ref deb, chIndex, ref val);
                 if (e == 0)
-                    txtMaxVal[chIndex].Text = val.ToString();
-                txtMin = new TextBox[2]{
+                    txtPreset[chIndex].Text = val.ToString();
+                txtMax = new TextBox[2]{
                     this.txtMax0,
                     this.txtMax1
                 };
-                minVal = 0;
+                maxVal = 0;
                 deb = new CmdDebug("Get Max Value " + chIndex);
-                e = CFProtocol.GetMaxCounter_CF(gIO, ref deb, chIndex, ref minVal);
+                e = CFProtocol.GetMaxCounter_CF(gIO, ref deb, chIndex, ref maxVal);
                 if (e == 0)
-                    txtMin[chIndex].Text = minVal.ToString();
+                    txtMax[chIndex].Text = maxVal.ToString();
             }
         } // GetCntConfig
 
