@@ -34,7 +34,7 @@ namespace LANNOTRA
         TextBox txtLevelV0;
         Label lbLoWidth;
         Label lbHiWidth;
-        Label label7;
+        Label lbLoLevel;
         Label lbHiLevel;
         ComboBox cboGateMode;
         Label lbGateMode;
@@ -669,7 +669,7 @@ namespace LANNOTRA
             this.lbV0 = new System.Windows.Forms.Label();
             this.lbLoWidth = new System.Windows.Forms.Label();
             this.lbHiWidth = new System.Windows.Forms.Label();
-            this.label7 = new System.Windows.Forms.Label();
+            this.lbLoLevel = new System.Windows.Forms.Label();
             this.lbHiLevel = new System.Windows.Forms.Label();
             this.ckEnableFilter = new System.Windows.Forms.CheckBox();
             this.btnFilter = new System.Windows.Forms.Button();
@@ -826,7 +826,7 @@ namespace LANNOTRA
             this.panel1.Controls.Add(this.lbV0);
             this.panel1.Controls.Add(this.lbLoWidth);
             this.panel1.Controls.Add(this.lbHiWidth);
-            this.panel1.Controls.Add(this.label7);
+            this.panel1.Controls.Add(this.lbLoLevel);
             this.panel1.Controls.Add(this.lbHiLevel);
             this.panel1.Controls.Add(this.ckEnableFilter);
             this.panel1.Controls.Add(this.btnFilter);
@@ -888,12 +888,12 @@ namespace LANNOTRA
             this.lbHiWidth.Size = new System.Drawing.Size(204, 19);
             this.lbHiWidth.Text = "High Level Width(2~65535us)";
             // 
-            // label7
+            // lbLoLevel
             // 
-            this.label7.Location = new System.Drawing.Point(20, 79);
-            this.label7.Name = "label7";
-            this.label7.Size = new System.Drawing.Size(178, 21);
-            this.label7.Text = "Low Level Voltage (0 ~5V)";
+            this.lbLoLevel.Location = new System.Drawing.Point(20, 79);
+            this.lbLoLevel.Name = "lbLoLevel";
+            this.lbLoLevel.Size = new System.Drawing.Size(178, 21);
+            this.lbLoLevel.Text = "Low Level Voltage (0 ~5V)";
             // 
             // lbHiLevel
             // 
