@@ -483,8 +483,8 @@ namespace LANNOTRA
                 loVolt = Utility.Str2Float(this.txtLevelV0.Text);
                 if (gIO.TT != 0x51)
                 {
-                    loWidth = (uint)Convert.ToUInt32(this.txtWidth0.Text);
-                    hiWidth = (uint)Convert.ToUInt32(this.txtWidth1.Text);
+                    loWidth = Convert.ToUInt32(this.txtWidth0.Text);
+                    hiWidth = Convert.ToUInt32(this.txtWidth1.Text);
                 }
             }
             catch (Exception)
@@ -492,7 +492,7 @@ namespace LANNOTRA
                 return;
             }
             CmdDebug debug = new CmdDebug("Set High Level Voltage ");
-            Err = CFProtocol.SetTriggerLevelVolt_CF(this.gIO, ref debug, (byte)1, hiVolt);
+            Err = CFProtocol.SetTriggerLevelVolt_CF(this.gIO, ref debug, 1, hiVolt);
             debug = new CmdDebug("Set Low Level Voltage ");
             Err = CFProtocol.SetTriggerLevelVolt_CF(this.gIO, ref debug, 0, loVolt);
             if (gIO.TT != 0x51)
@@ -516,13 +516,13 @@ namespace LANNOTRA
 
             //get low level voltage
             CmdDebug deb = new CmdDebug("Get Low Level Voltage ");
-            e = CFProtocol.GetTriggerLevelVolt_CF(this.gIO, ref deb, (byte)0, ref LoVolt);
+            e = CFProtocol.GetTriggerLevelVolt_CF(this.gIO, ref deb, 0, ref LoVolt);
             this.txtLevelV0.Text = String.Format("{0}", Utility.Float2Str(LoVolt, 1, 1));
             tkVoltage0.Value = Math.Max(tkVoltage0.Minimum, Math.Min(tkVoltage0.Maximum, (int)(LoVolt * 10)));
 
             //get high level voltage
             deb = new CmdDebug("Get High Level Voltage ");
-            e = CFProtocol.GetTriggerLevelVolt_CF(this.gIO, ref deb, (byte)1, ref hiVolt);
+            e = CFProtocol.GetTriggerLevelVolt_CF(this.gIO, ref deb, 1, ref hiVolt);
             this.txtLevelV1.Text = String.Format("{0}", Utility.Float2Str(hiVolt, 1, 1));
             tkVoltage1.Value = Math.Max(tkVoltage1.Minimum, Math.Min(tkVoltage1.Maximum, (int)(hiVolt * 10)));
 
