@@ -162,7 +162,7 @@ namespace LANNOTRA
             CmdDebug debug;
             if (this.activated)
             {
-                if (gIO.TT != 0x51 && this.activated)
+                if (gIO.TT != 0x51)
                 {
                     e1 = 0;
                     debug = new CmdDebug("Set Counter Gate Mode");
