@@ -66,10 +66,9 @@ namespace LANNOTRA
         public i7080Ctrl(CIO io, bool ifOffline)
         {
             //get version
-            System.Reflection.Assembly a = System.Reflection.Assembly.GetExecutingAssembly();
-            System.Reflection.AssemblyName b = a.GetName();
-            this.assemName = b.Name;
-            this.assemVer = b.Version.ToString();
+            System.Reflection.AssemblyName name = System.Reflection.Assembly.GetExecutingAssembly().GetName();
+            this.assemName = name.Name;
+            this.assemVer = name.Version.ToString();
 
             this.gIO = io;
             this.OffLineFlag = ifOffline;
