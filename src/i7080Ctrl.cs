@@ -517,13 +517,13 @@ namespace LANNOTRA
             CmdDebug deb = new CmdDebug("Get Low Level Voltage ");
             e = CFProtocol.GetTriggerLevelVolt_CF(this.gIO, ref deb, 0, ref LoVolt);
             this.txtLevelV0.Text = String.Format("{0}", Utility.Float2Str(LoVolt, 1, 1));
-            tkVoltage0.Value = Math.Max(tkVoltage0.Minimum, Math.Min(tkVoltage0.Maximum, (int)(LoVolt * 10)));
+            SetTrackValue(tkVoltage0, (int)(LoVolt * 10));
 
             //get high level voltage
             deb = new CmdDebug("Get High Level Voltage ");
             e = CFProtocol.GetTriggerLevelVolt_CF(this.gIO, ref deb, 1, ref hiVolt);
             this.txtLevelV1.Text = String.Format("{0}", Utility.Float2Str(hiVolt, 1, 1));
-            tkVoltage1.Value = Math.Max(tkVoltage1.Minimum, Math.Min(tkVoltage1.Maximum, (int)(hiVolt * 10)));
+            SetTrackValue(tkVoltage1, (int)(hiVolt * 10));
 
             if (gIO.TT != 0x51)
             {
@@ -531,14 +531,22 @@ namespace LANNOTRA
                 deb = new CmdDebug("Get Low Level Minimum Signal Width");
                 e = CFProtocol.GetMinSignalWidth_CF(this.gIO, ref deb, 0, ref LoWidth);
                 this.txtWidth0.Text = String.Format("{0}", LoWidth);
-                tkWidth0.Value = Math.Max(tkWidth0.Minimum, Math.Min(tkWidth0.Maximum, (int)LoWidth));
+                SetTrackValue(tkWidth0, (int)LoWidth);
 
                 //get high level min signal width
                 deb = new CmdDebug("Get High Level Minimum Signal Width");
                 e = CFProtocol.GetMinSignalWidth_CF(this.gIO, ref deb, 1, ref hiWidth);
                 this.txtWidth1.Text = String.Format("{0}", hiWidth);
-                tkWidth1.Value = Math.Max(tkWidth1.Minimum, Math.Min(tkWidth1.Maximum, (int)hiWidth));
+                SetTrackValue(tkWidth1, (int)hiWidth);
             }
+        }
+
+        /// <summary>
+        /// show a value read from the module on a track bar, held within the bar's range
+        /// </summary>
+        private static void SetTrackValue(TrackBar tk, int value)
+        {
+            tk.Value = Math.Max(tk.Minimum, Math.Min(tk.Maximum, value));
         }
 
         /// <summary>
